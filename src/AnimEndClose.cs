@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnimEndClose : MonoBehaviour {
+    public void OnEnd() {
+        gameObject.SetActive(false);
+    }
+}

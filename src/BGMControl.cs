@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BGMControl : MonoBehaviour
+{
+    public AudioSource BgmAudioSource;
+}

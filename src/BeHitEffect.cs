@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public abstract class BeHitEffect : MonoBehaviour {
+    public EffectCfg effectCfg;
+
+    public abstract void Init();
+}
+
+public abstract class EffectCfg : ScriptableObject {
+
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BlockInfo{
+    public Transform pt;
+    public BlockState state;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UniRx;
+
+[CreateAssetMenu(fileName = "Vector2Value", menuName = "Data/Vector2Value", order = 0)]
+public class Vector2Value: ScriptableObject {
+    public Vector2ReactiveProperty prop = new Vector2ReactiveProperty();
+}
