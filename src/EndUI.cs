@@ -38,6 +38,7 @@ public class EndUI : MonoBehaviour
     {
         homeBtn.OnClickAsObservable().ThrottleFirst((TimeSpan.FromSeconds(2))).Subscribe(_ => OnHomeBtn()).AddTo(this);
         garageBtn.OnClickAsObservable().ThrottleFirst((TimeSpan.FromSeconds(2))).Subscribe(_ => OnGarageBtn()).AddTo(this);
+        adsBuyDiamondBtn.rewardInterface = adsReward;
     }
     private void OnEnable()
     {

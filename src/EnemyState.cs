@@ -1,0 +1,9 @@
+public enum EnemyState
+{
+    InPool
+}
+
+public enum BlockState
+{
+    onSceen
+}

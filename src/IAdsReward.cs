@@ -1,0 +1,6 @@
+public interface IAdsReward
+{
+    void OnAdsReward();
+
+    void OnNoReward();
+}

@@ -1,0 +1,8 @@
+public enum SpawnType
+{
+    normal,
+    oil,
+    fix,
+    boom,
+    skill
+}
