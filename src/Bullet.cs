@@ -47,6 +47,9 @@ public class Bullet : PoolableBase {
             if (enemy != null && color != enemy.color) {
                 if (other.contacts != null && other.contacts.Length > 0)
                     cfg.ShowHitWall(other.contacts[0], color);
+            } else if (enemy != null) {
+                enemy.cfg.ShowDead(enemy.transform, color);
+                enemy.cfg.Return(enemy);
             }
         }
 	}
