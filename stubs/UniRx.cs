@@ -90,8 +90,6 @@ namespace UniRx
             if (hasValue) observer.OnNext(value);
             return changes.Subscribe(observer);
         }
-
-        public override string ToString() => value?.ToString();
     }
 
     [Serializable] public class IntReactiveProperty : ReactiveProperty<int> { public IntReactiveProperty() { } public IntReactiveProperty(int v) : base(v) { } }

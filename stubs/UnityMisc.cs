@@ -161,8 +161,6 @@ namespace UnityEngine
             if (!names.Contains(name)) names.Add(name);
             return names.IndexOf(name);
         }
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
     public static class Shader
@@ -216,10 +214,9 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float drag;
-        public float mass = 1;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass);
+            velocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
 
         internal void Step(float dt)
         {
@@ -259,12 +256,11 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo { }
 
+    // No animation is played.
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public readonly List<string> triggers = new List<string>();
-        public void SetFloat(string name, float v) => floats[name] = v;
-        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetFloat(string name, float v) { }
+        public void SetTrigger(string name) { }
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -340,9 +336,7 @@ namespace UnityEngine.Audio
 
     public class AudioMixerSnapshot : Object
     {
-        /// <summary>The snapshot last transitioned to.</summary>
-        public static AudioMixerSnapshot current;
-        public void TransitionTo(float seconds) => current = this;
+        public void TransitionTo(float seconds) { }
     }
 }
 
@@ -352,8 +346,7 @@ namespace UnityEngine.Playables
 
     public class PlayableDirector : Behaviour
     {
-        public PlayableAsset playing;
-        public void Play(PlayableAsset asset) => playing = asset;
+        public void Play(PlayableAsset asset) { }
     }
 }
 
