@@ -310,7 +310,6 @@ namespace UnityEngine.UI
     {
         public float fillAmount = 1;
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class Toggle : Behaviour
