@@ -42,7 +42,6 @@ public class AdsButtonObservable : MonoBehaviour
     {
         if (item1 == AdsState.Closed)
         {
-            rewardSignal.OnNext(item2 == AdsResult.Rewarded);
             if (item2 == AdsResult.Rewarded)
             {
                 rewardSignal.OnNext(true);

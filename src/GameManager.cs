@@ -65,8 +65,8 @@ public class GameManager : MonoBehaviour
         {
             scoreValue.prop
                     .Select(s => s / scoreBase)
-                    .Where( s => s > 0)
                     .DistinctUntilChanged()
+                    .Where( s => s > 0)
                     .Subscribe(type => typeValue.prop.Value += 1)
                     .AddTo(this);
         }

@@ -18,6 +18,7 @@ public class PlayerEffect : MonoBehaviour
     public AudioClip goldClip;
     public AudioClip crashClip;
     public AudioClip oilClip;
+    Coroutine skillShow;
 
     private void Awake()
     {
@@ -58,7 +59,8 @@ public class PlayerEffect : MonoBehaviour
     public void ShowSkill(int time)
     {
         asource.PlayOneShot(skillClip);
-        StartCoroutine(ShowEffect(skill, time));
+        if (skillShow != null) StopCoroutine(skillShow);
+        skillShow = StartCoroutine(ShowEffect(skill, time));
         //车身移动
         Sequence m_Seq = DOTween.Sequence();
         float x = transform.position.x;

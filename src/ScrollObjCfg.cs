@@ -31,6 +31,7 @@ public class ScrollObjCfg : ScriptableObject
     ActorPooler<ScrollObj> pool;
     ObjectPooler<FlyEffect> flyPool;
     ObjectPooler<AnimEffect> waterPool;
+    IDisposable skillTimer;
 
     public void Init()
     {
@@ -69,7 +70,8 @@ public class ScrollObjCfg : ScriptableObject
     public void StartSkill()
     {
         wudiValue.prop.Value = true;
-        Observable.Timer(TimeSpan.FromSeconds(skillTime))
+        skillTimer?.Dispose();
+        skillTimer = Observable.Timer(TimeSpan.FromSeconds(skillTime))
             .Subscribe(_ => wudiValue.prop.Value = false);
     }
 }

@@ -79,6 +79,10 @@ public class RunTests
         Assert.NotNull(Play.Active("FlyingBlock"));
         Play.Do("wait 1");
         Assert.Equal(oil, Oil);
+        Play.Spawn(c => c.skillCfg);
+        Play.Do("hit Skill", "wait 4.5");
+        Assert.True(Invincible);
+        Assert.NotNull(Play.Active("SkillEffect"));
         Play.Do("wait 4");
         Assert.False(Invincible);
         Assert.True(Oil < oil);
@@ -115,7 +119,10 @@ public class RunTests
         Crash(3);
         Play.Do("wait 1.2");
         Assert.Contains("ReliveAdButton", Play.Do("look"));
+        var signals = new List<bool>();
+        Play.Find<EndReliveUI>().adsBtn.OnAdsClickRewardObservable().Subscribe(signals.Add);
         Play.Do("click ReliveAdButton");
+        Assert.Equal(new[] { true }, signals);
         Assert.Equal(GameState.InLevel, State);
         Assert.Equal(gm.playercfg.initHealth, Health);
         Assert.True(Oil > gm.playercfg.initOil - 1);
@@ -201,5 +208,8 @@ public class RunTests
         spawned.Clear();
         Play.Do("wait 20");
         Assert.Empty(spawned);
+        Play.Do("click RestartButton");
+        gm.scoreValue.prop.Value = 100;
+        Assert.Equal((1, 1), (gm.cityStyleValue.prop.Value, gm.colorTypeValue.prop.Value));
     }
 }
