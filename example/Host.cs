@@ -135,12 +135,12 @@ public static class Host
         spawnPtCfg = Asset<SpawnPtCfg>("SpawnPtCfg");
         spawnPtCfg.gameStatus = gameStatus;
         spawnPtCfg.scoreValue = score;
-        spawnPtCfg.gold_objCfgs = new[] { Road("GoldCoin", 0, 3, s: 10), Road("GoldBag", 10, 2, s: 100) };
-        spawnPtCfg.block_objCfgs = new[] { Road("Cone", 0, 3, h: -1), Road("Barrel", 20, 1, h: -1) };
-        spawnPtCfg.fixCfg = Road("Fix", 0, 0, h: 1);
-        spawnPtCfg.oilCfg = Road("Oil", 0, 0, o: 10);
-        spawnPtCfg.skillCfg = Road("Skill", 0, 0, k: 5);
-        spawnPtCfg.boomCfg = Road("Boom", 0, 0, h: -2);
+        spawnPtCfg.gold_objCfgs = new[] { Road("GoldCoin", 0, 3, scoreGain: 10), Road("GoldBag", 10, 2, scoreGain: 100) };
+        spawnPtCfg.block_objCfgs = new[] { Road("Cone", 0, 3, healthGain: -1), Road("Barrel", 20, 1, healthGain: -1) };
+        spawnPtCfg.fixCfg = Road("Fix", 0, 0, healthGain: 1);
+        spawnPtCfg.oilCfg = Road("Oil", 0, 0, oilGain: 10);
+        spawnPtCfg.skillCfg = Road("Skill", 0, 0, skillTime: 5);
+        spawnPtCfg.boomCfg = Road("Boom", 0, 0, healthGain: -2);
         foreach (var c in spawnPtCfg.block_objCfgs.Append(spawnPtCfg.boomCfg)) { c.flyPrefab = fly; c.waterPrefab = water; }
         spawnPtCfg.default_intervalMin = 1;
         spawnPtCfg.default_intervalMax = 3;
@@ -188,7 +188,7 @@ public static class Host
         return cfg;
     }
 
-    static ScrollObjCfg Road(string name, int minScore, float weight, int s = 0, int h = 0, float o = 0, int k = 0)
+    static ScrollObjCfg Road(string name, int minScore, float weight, int scoreGain = 0, int healthGain = 0, float oilGain = 0, int skillTime = 0)
     {
         var cfg = Asset<ScrollObjCfg>(name);
         var prefab = Engine.Prefab(name);
@@ -199,10 +199,10 @@ public static class Host
         cfg.minScore = minScore;
         cfg.weight = weight;
         cfg.speed = 2.5f;
-        cfg.score = s;
-        cfg.health = h;
-        cfg.oil = o;
-        cfg.skillTime = k;
+        cfg.score = scoreGain;
+        cfg.health = healthGain;
+        cfg.oil = oilGain;
+        cfg.skillTime = skillTime;
         cfg.scoreValue = score;
         cfg.healthValue = health;
         cfg.oilValue = oil;
